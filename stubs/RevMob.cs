@@ -34,6 +34,7 @@ public class RevMob {
 
 	IEnumerator Receive() {
 		yield return null;
+		Engine.Say("RevMob fullscreen received");
 		listener.AdDidReceive("Fullscreen");
 	}
 }
