@@ -18,7 +18,7 @@ public static class Host {
 			bool done;
 			try {
 				done = Command(words);
-			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException) {
 				done = false;
 			}
 			if (!done) Console.WriteLine("skipped: " + line);

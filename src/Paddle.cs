@@ -123,7 +123,7 @@ public class Paddle : MonoBehaviour {
 				}
 				
 			// Checks the player senstivity settings
-			moveInput = moveInput * accelerometerConstant;
+			moveInput = moveInput * accelerometerConstant * Time.deltaTime * (moveSpeed*2.5f);
 		
 	}
 	
@@ -134,6 +134,7 @@ public class Paddle : MonoBehaviour {
 			int touchCount = Input.touchCount;
 			for(int i=0; i<touchCount; i++){
 				touch = Input.GetTouch(i);
+				if(moveLeftButton_GUITex.HitTest(touch.position) || moveRightButton_GUITex.HitTest(touch.position)) break;
 			}
 			
 		if(moveLeftButton_GUITex.HitTest(touch.position)|| moveRightButton_GUITex.HitTest(touch.position)){

@@ -54,7 +54,7 @@ public class GameTests {
 		Assert.False(Get<GUITexture>("Button_moveLeft").enabled);
 		Assert.Equal(1f, PlayerPrefs.GetFloat("_kMotionSensor_Value"));
 		Play("tilt -0.1; run 0.05");
-		Assert.Equal(1.5f, At("Paddle").x, 4);
+		Assert.Equal(0.9375f, At("Paddle").x, 4);
 		Play("tilt 1; run 0.5");
 		Assert.Equal(-12.5f, At("Paddle").x);
 	}
@@ -76,7 +76,7 @@ public class GameTests {
 	[Fact]
 	public void ThePaddleShakesOnAContactAndPushesTheBallByTheOffset() {
 		Play("load 3; tilt -0.1; run 0.03; tilt 0; run 0.07; hit BallPrefab Paddle; run 0.05");
-		Assert.Equal((0.01804399f - 1f) / 1.4f, Get<Rigidbody>("BallPrefab").velocity.x, 4);
+		Assert.Equal((0.01804399f - 0.625f) / 1.4f, Get<Rigidbody>("BallPrefab").velocity.x, 4);
 		Assert.InRange(At("Paddle").y, 0.142f, 2.143f);
 		Assert.NotEqual(1.142045f, At("Paddle").y);
 		Play("run 0.2");
