@@ -78,7 +78,7 @@ public class Ball : MonoBehaviour {
 	void OnCollisionExit(Collision collisionInfo) {
         Transform platform = collisionInfo.transform;   
 		
-		if(platform.gameObject.name.ToString() != "Paddle") { 
+		if(platform.gameObject.name != "Paddle") { 
 		     float xPlatformDistanceToCenter = platform.position.x - thisTransform.position.x;
 		
 		    thisRigidbody.velocity = new Vector3(thisRigidbody.velocity.x + (xPlatformDistanceToCenter / 2) + Time.time % 2, thisRigidbody.velocity.y, thisRigidbody.velocity.z);
