@@ -95,10 +95,10 @@ public class Paddle : MonoBehaviour {
 	}
 
 	void OnCollisionExit(Collision collisionInfo) {
-        Rigidbody paddlebody = collisionInfo.rigidbody;
+        Rigidbody ballBody = collisionInfo.rigidbody;
 		
-        float xPaddleDistanceToCenter = paddlebody.position.x - transform.position.x;       
-       paddlebody.velocity = new Vector3(paddlebody.velocity.x + (xPaddleDistanceToCenter / 1.4f), paddlebody.velocity.y, paddlebody.velocity.z);
+        float xPaddleDistanceToCenter = ballBody.position.x - transform.position.x;       
+       ballBody.velocity = new Vector3(ballBody.velocity.x + (xPaddleDistanceToCenter / 1.4f), ballBody.velocity.y, ballBody.velocity.z);
 	}		
 	
 	void CalculateMotionSteerInput()
